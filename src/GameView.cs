@@ -1,0 +1,24 @@
+using UnityEngine;
+using DG.Tweening;
+using Newtonsoft.Json;
+using DG.Tweening.Core;
+
+public class GameView : View<GameView>
+{
+    public RectTransform bubbleContent;
+    void Start()
+    {
+        base.Start();
+
+        AdsState adState = GameAddSet.adsState;
+        switch (adState)
+        {
+            case AdsState.All:
+                TJAds.ShowBanner(new TJAds.Param() { place = TJAds.Place.gameview });
+                break;
+            default:
+                break; 
+        }
+        
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.IO;
+using System;
+
+public class View<T> : BaseView where T : class
+{
+    protected static string Path = "View/" + typeof(T).Name;
+    public static T Current = null;
+    public static ViewInfo Info = new ViewInfo(View<T>.Path, View<T>.Create);
+
+    protected void OnDestroy()
+    {
+        Current = null;
+    }
+
+    protected new void Awake()
+    {
+        base.Awake();
+        Current = GetComponent<T>();
+        transform.SetParent(MyCanvas.Main.transform, false);
+    }
+
+    protected void Start()
+    {
+        MyCanvas.Main.Histroy.Push(View<T>.Info);
+        MyCanvas.Main.Views.Push(this);
+    }
+
+    public static T GetInstance()
+    {
+        View<T>.Create();
+        return View<T>.Current;
+    }
+
+    static Action ds;
+    protected static void Create() {
+        PrefabManager.New(View<T>.Path);
+    }
+}
