@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, not Unity: only the types and members the scripts call, a frame loop that the
 // host steps (Host), blank placeholder assets (Resources) and sounds written on the console.
-// Every GameObject carries a RectTransform, as UI objects do; rotation is kept but does not turn positions.
+// Every GameObject carries a RectTransform, as UI objects do; rotation is kept but does not turn positions; Destroy acts at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
