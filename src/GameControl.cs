@@ -28,12 +28,12 @@ public class GameControl : MonoBehaviour
     public void OnHandWipe()
     {
         FlowChart[5] = 1;
+        FlowChart[4] = 1;
         foreach (var drip in GetComponentsInChildren<Drip>())
         {
             if (drip.transform.localScale != Vector3.zero)
-                return;
+                FlowChart[4] = 0;
         }
-        FlowChart[4] = 1;
         SettlementView.GetInstance();
     }
 }

@@ -24,6 +24,9 @@ public class ProtectImage
     {
         count--;
         if (count <= 0 && cover != null)
+        {
             GameObject.Destroy(cover.gameObject);
+            cover = null;
+        }
     }
 }

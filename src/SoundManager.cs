@@ -139,6 +139,8 @@ public class SoundManager : MonoBehaviour
 
     public static void ClearSpeech()
     {
+        for (int i = 0; i < SpeechQueue.Count; i++)
+            ProtectImage.Sub();
         SpeechQueue.Clear();
         SpeechAS.Stop();
     }
@@ -166,7 +168,7 @@ public class SoundManager : MonoBehaviour
     {
         if (BGMAS != null)
         {
-            if (SoundState && SoundValue>0)
+            if (MusicState && SoundValue>0)
             {
                 BGMAS.volume = SoundValue / 10f * 0.8f;
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, not Unity: only the types and members the scripts call, a frame loop that the
 // host steps (Host), blank placeholder assets (Resources) and sounds written on the console.
-// Every GameObject carries a RectTransform, as UI objects do; rotation is kept but does not turn positions; Destroy acts at once.
+// Every GameObject carries a RectTransform, as UI objects do; rotation is kept but does not turn positions; Destroy acts at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +20,8 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original) => Resources.Build(original.prefab, original.name + "(Clone)");
 
-        public static void Destroy(Object obj) => DestroyImmediate(obj);
+        internal static List<Object> doomed = new List<Object>();
+        public static void Destroy(Object obj) => doomed.Add(obj);
 
         public static void DestroyImmediate(Object obj)
         {
@@ -209,6 +210,7 @@ namespace UnityEngine
         {
             foreach (var go in GameObject.all.ToArray())
                 Object.DestroyImmediate(go);
+            Object.doomed.Clear();
             Time.frameCount = 0;
             PlayerPrefs.values.Clear();
             Quitted = false;
@@ -230,6 +232,9 @@ namespace UnityEngine
             Each("Update");
             foreach (var co in Coroutine.running.ToArray())
                 co.Step();
+            foreach (var obj in Object.doomed.ToArray())
+                Object.DestroyImmediate(obj);
+            Object.doomed.Clear();
             Input.keys.Clear();
         }
 

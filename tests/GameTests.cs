@@ -139,6 +139,17 @@ public class GameTests
         Host.Run(1.5f);
         Assert.False(covered());
 
+        // speeches cleared before they play release the cover; the next speech is covered again until it ends
+        SoundManager.Speech(SoundManager.SoundType.xjj1);
+        SoundManager.Speech(SoundManager.SoundType.xjj2);
+        SoundManager.ClearSpeech();
+        SoundManager.Speech(SoundManager.SoundType.xjj3);
+        Host.Run(1);
+        Assert.True(covered());
+        Host.Run(1.5f);
+        Assert.False(covered());
+        Assert.Equal((1, 1, 1), (Heard("xjj1"), Heard("xjj2"), Heard("xjj3")));
+
         SoundManager.SoundValue = 15;
         Assert.Equal(10, SoundManager.SoundValue);
         SoundManager.SoundValue = -3;
@@ -147,13 +158,16 @@ public class GameTests
         SoundManager.SoundValue = 5;
         Assert.Equal(0.4f, Bgm.volume, 3);
         SoundManager.SoundState = false;
-        Assert.Equal(0, Bgm.volume);
-        SoundManager.Play(SoundManager.SoundType.button);
-        Assert.Equal(0, Heard("button"));
-        SoundManager.SoundState = true;
         Assert.Equal(0.4f, Bgm.volume, 3);
         SoundManager.Play(SoundManager.SoundType.button);
+        Assert.Equal(0, Heard("button"));
+        SoundManager.MusicState = false;
+        Assert.Equal(0, Bgm.volume);
+        SoundManager.SoundState = true;
+        SoundManager.Play(SoundManager.SoundType.button);
         Assert.Equal(1, Heard("button"));
+        SoundManager.MusicState = true;
+        Assert.Equal(0.4f, Bgm.volume, 3);
     }
 
     [Fact]
@@ -264,7 +278,7 @@ public class GameTests
     }
 
     [Fact]
-    public void TowelWipesDripsAndOpensSettlementOnlyWhenNoneIsLeft()
+    public void TowelWipesDripsAndOpensSettlementMarkingWhetherAnyIsLeft()
     {
         StartRound();
         ChoseView.Current.OnClick1();
@@ -288,7 +302,9 @@ public class GameTests
         Assert.Equal(new Vector3(500, -300), towel.transform.localPosition);
         Assert.Equal(1, GameControl.Instance.FlowChart[5]);
         Assert.Equal(0, GameControl.Instance.FlowChart[4]);
-        Assert.Null(SettlementView.Current);
+        Assert.Equal("4_0(Clone)", SettlementView.Current.settlementItems[4].transform.GetChild(0).name);
+        SettlementView.Current.ReturnLastView();
+        Host.Run(1);
         wipe(840);
         Assert.Equal(1, GameControl.Instance.FlowChart[4]);
         Assert.Equal(new[] { "View/SettlementView", "View/GameView", "View/MainView" }, History);
