@@ -10,7 +10,6 @@ public class BaseView : MonoBehaviour
         CG = gameObject.AddComponent<CanvasGroup>();
     }
 
-    static Action dl;
     public virtual void ReturnLastView()
     {
         ViewTransition.Fade(() => { MyCanvas.Main.ReturnLastView(); });

@@ -32,7 +32,6 @@ public class View<T> : BaseView where T : class
         return View<T>.Current;
     }
 
-    static Action ds;
     protected static void Create() {
         PrefabManager.New(View<T>.Path);
     }
