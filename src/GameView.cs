@@ -10,8 +10,7 @@ public class GameView : View<GameView>
     {
         base.Start();
 
-        AdsState adState = GameAddSet.adsState;
-        switch (adState)
+        switch (GameAddSet.adsState)
         {
             case AdsState.All:
                 TJAds.ShowBanner(new TJAds.Param() { place = TJAds.Place.gameview });

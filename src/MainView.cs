@@ -15,8 +15,7 @@ public class MainView : View<MainView>
         this.StartCoroutine(tishi());
         this.StartCoroutine(doshake());
 
-        AdsState adState = GameAddSet.adsState;
-        switch (adState)
+        switch (GameAddSet.adsState)
         {
             case AdsState.All:
                 TJAds.RemoveBanner();
@@ -68,8 +67,7 @@ public class MainView : View<MainView>
         yield return new WaitForSeconds(1);
         while (true)
         {
-            int rn = UnityEngine.Random.Range(0, 4);
-            switch (rn)
+            switch (UnityEngine.Random.Range(0, 4))
             {
                 case 0:
                     SoundManager.Speech(SoundManager.SoundType.tishi01);

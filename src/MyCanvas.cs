@@ -68,8 +68,7 @@ public class MyCanvas : MonoBehaviour
     public void CloseCurrentView() {
         if (Views.Count > 0 && Views.Peek() != null)
         {
-            BaseView Obj = Views.Peek();
-            DestroyImmediate(Obj.gameObject);
+            DestroyImmediate(Views.Peek().gameObject);
         }
         debug();
     }
@@ -80,8 +79,7 @@ public class MyCanvas : MonoBehaviour
         {
             if (Views.Peek() != null)
             { 
-                BaseView Obj = Views.Pop();
-                DestroyImmediate(Obj.gameObject);
+                DestroyImmediate(Views.Pop().gameObject);
             }
             Histroy.Pop();
         }

@@ -28,8 +28,7 @@ public class SettlementView : View<SettlementView>, IPointerDownHandler
         GameControl.Instance.hand2.SetActive(false);
         SoundManager.Speech(SoundManager.SoundType.xishou02);
 
-        AdsState adState = GameAddSet.adsState;
-        switch (adState)
+        switch (GameAddSet.adsState)
         {
             case AdsState.All:
                 if (TJAds.NormalReady())
