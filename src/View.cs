@@ -6,7 +6,7 @@ public class View<T> : BaseView where T : class
 {
     protected static string Path = "View/" + typeof(T).Name;
     public static T Current = null;
-    public static ViewInfo Info = new ViewInfo(View<T>.Path, View<T>.Create);
+    public static ViewInfo Info = new ViewInfo(Path, Create);
 
     protected void OnDestroy()
     {
@@ -22,17 +22,17 @@ public class View<T> : BaseView where T : class
 
     protected void Start()
     {
-        MyCanvas.Main.Histroy.Push(View<T>.Info);
+        MyCanvas.Main.Histroy.Push(Info);
         MyCanvas.Main.Views.Push(this);
     }
 
     public static T GetInstance()
     {
-        View<T>.Create();
-        return View<T>.Current;
+        Create();
+        return Current;
     }
 
     protected static void Create() {
-        PrefabManager.New(View<T>.Path);
+        PrefabManager.New(Path);
     }
 }
