@@ -24,7 +24,7 @@ public class Soap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
     public void OnDrag(PointerEventData eventData)
     {
         dragItem.transform.localPosition = (new Vector3(1280f * (Input.mousePosition.x / Screen.width - 0.5f), 720f * (Input.mousePosition.y / Screen.height - 0.5f)));
-        bool isariqu = false;
+        bool canAddFoam = false;
         Transform trans=null;
         var colList = Physics2D.OverlapPointAll(dragItem.transform.position);
         foreach (var col in colList)
@@ -33,12 +33,12 @@ public class Soap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
             {
                 if (col.gameObject.GetComponent<Foam>() != null)
                 {
-                    isariqu = false;
+                    canAddFoam = false;
                     break;
                 }
                 else
                 {
-                    isariqu = true;
+                    canAddFoam = true;
                     trans = col.transform;
                     if (GameControl.Instance.FlowChart[5] == 0)
                     {
@@ -51,7 +51,7 @@ public class Soap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
                 }
             }
         }
-        if (isariqu && UnityEngine.Random.Range(0, 2) > 0)
+        if (canAddFoam && UnityEngine.Random.Range(0, 2) > 0)
         {
             Character.Instance.AddFoam(trans, dragItem.transform.position);
         }
