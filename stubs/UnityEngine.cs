@@ -232,9 +232,10 @@ namespace UnityEngine
             Each("Update");
             foreach (var co in Coroutine.running.ToArray())
                 co.Step();
-            foreach (var obj in Object.doomed.ToArray())
-                Object.DestroyImmediate(obj);
+            var doomed = Object.doomed.ToArray();
             Object.doomed.Clear();
+            foreach (var obj in doomed)
+                Object.DestroyImmediate(obj);
             Input.keys.Clear();
         }
 
